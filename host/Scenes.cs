@@ -135,8 +135,10 @@ public static class Scenes {
 	//どのシーンにもあるもの
 	static void Common (bool sound) {
 		Add<Camera>("Main Camera", 120, 180);
-		Add<SpriteRenderer>("FadeChange", 120, 180).transform.localScale = new Vector3(2.4f, 3.6f, 1);
-		GameObject.Find("FadeChange").AddComponent<FadeChange>();
+		GameObject fade = Obj("FadeChange", 120, 180);
+		fade.transform.localScale = new Vector3(2.4f, 3.6f, 1);
+		fade.AddComponent<SpriteRenderer>();
+		fade.AddComponent<FadeChange>();
 		//前のシーンから残っていなければ作る
 		if (sound && GameObject.Find("SoundManager") == null) {
 			GameObject o = new GameObject("SoundManager");

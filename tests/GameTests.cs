@@ -187,7 +187,7 @@ public class GameTests {
 	[InlineData(5, "lives 6 rate 1 balls 1 kind 3 speed 2.1 pad 2 block 1 hard 81")]
 	[InlineData(6, "lives 6 rate 1 balls 1 kind 4 speed 2.0 pad 2 block 1 hard 81")]
 	[InlineData(7, "lives 6 rate 1 balls 1 kind 5 speed 2.0 pad 2 block 1 hard 81")]
-	[InlineData(8, "lives 6 rate 1 balls 1 kind [1-5] speed 2.0 pad 2 block 1 hard 81")]
+	[InlineData(8, "lives 6 rate 1 balls 1 kind [1-5] speed 2.[01] pad 2 block 1 hard 81")]
 	[InlineData(9, "lives 6 rate 1 balls 1 kind 0 speed 2.5 pad 2 block 1 hard 81")]
 	[InlineData(10, "lives 6 rate 1 balls 1 kind 0 speed 1.5 pad 2 block 1 hard 81")]
 	[InlineData(11, "lives 6 rate 1 balls 1 kind 0 speed 2.0 pad 3 block 1 hard 81")]
