@@ -287,41 +287,41 @@ public class Game_BallCtrl : MonoBehaviour {
 			// 2の場合は16ドット単位か8ドット単位かでデータ配列が違う
 			fa = new int[]{
 				Game_StageInit.fld
-					[Mathf.Min(Mathf.Max(0, Mathf.FloorToInt((tempy2 - 3.5f) / 8.0f)), 280) * Game_StageInit.fldw
-					 + Mathf.Min(Mathf.Max(0, Mathf.FloorToInt(tempx / 16.0f)), 240)],
+					[Mathf.Min(Mathf.Max(0, Mathf.FloorToInt((tempy2 - 3.5f) / 8.0f)), 34) * Game_StageInit.fldw
+					 + Mathf.Min(Mathf.Max(0, Mathf.FloorToInt(tempx / 16.0f)), 14)],
 				Game_StageInit.fld
-					[Mathf.Min(Mathf.Max(0, Mathf.FloorToInt((tempy2 - 3.5f) / 8.0f)), 280) * Game_StageInit.fldw
-					 + Mathf.Min(Mathf.Max(0, Mathf.FloorToInt((tempx - 3.5f) / 16.0f)), 240)],
+					[Mathf.Min(Mathf.Max(0, Mathf.FloorToInt((tempy2 - 3.5f) / 8.0f)), 34) * Game_StageInit.fldw
+					 + Mathf.Min(Mathf.Max(0, Mathf.FloorToInt((tempx - 3.5f) / 16.0f)), 14)],
 				Game_StageInit.fld
-					[Mathf.Min(Mathf.Max(0, Mathf.FloorToInt((tempy2 - 3.5f) / 8.0f)), 280) * Game_StageInit.fldw
-					 + Mathf.Min(Mathf.Max(0, Mathf.FloorToInt((tempx + 3.5f) / 16.0f)), 240)],
+					[Mathf.Min(Mathf.Max(0, Mathf.FloorToInt((tempy2 - 3.5f) / 8.0f)), 34) * Game_StageInit.fldw
+					 + Mathf.Min(Mathf.Max(0, Mathf.FloorToInt((tempx + 3.5f) / 16.0f)), 14)],
 				Game_StageInit.fld
-					[Mathf.Min(Mathf.Max(0, Mathf.FloorToInt((tempy2 + 3.5f) / 8.0f)), 280) * Game_StageInit.fldw
-					 + Mathf.Min(Mathf.Max(0, Mathf.FloorToInt(tempx / 16.0f)), 240)],
+					[Mathf.Min(Mathf.Max(0, Mathf.FloorToInt((tempy2 + 3.5f) / 8.0f)), 34) * Game_StageInit.fldw
+					 + Mathf.Min(Mathf.Max(0, Mathf.FloorToInt(tempx / 16.0f)), 14)],
 				Game_StageInit.fld
-					[Mathf.Min(Mathf.Max(0, Mathf.FloorToInt((tempy2 + 3.5f) / 8.0f)), 280) * Game_StageInit.fldw
-					 + Mathf.Min(Mathf.Max(0, Mathf.FloorToInt((tempx - 3.5f) / 16.0f)), 240)],
+					[Mathf.Min(Mathf.Max(0, Mathf.FloorToInt((tempy2 + 3.5f) / 8.0f)), 34) * Game_StageInit.fldw
+					 + Mathf.Min(Mathf.Max(0, Mathf.FloorToInt((tempx - 3.5f) / 16.0f)), 14)],
 				Game_StageInit.fld
-					[Mathf.Min(Mathf.Max(0, Mathf.FloorToInt((tempy2 + 3.5f) / 8.0f)), 280) * Game_StageInit.fldw
-					 + Mathf.Min(Mathf.Max(0, Mathf.FloorToInt((tempx + 3.5f) / 16.0f)), 240)],
+					[Mathf.Min(Mathf.Max(0, Mathf.FloorToInt((tempy2 + 3.5f) / 8.0f)), 34) * Game_StageInit.fldw
+					 + Mathf.Min(Mathf.Max(0, Mathf.FloorToInt((tempx + 3.5f) / 16.0f)), 14)],
 				Game_StageInit.fld
-					[Mathf.Min(Mathf.Max(0, Mathf.FloorToInt(tempy / 8.0f)), 280) * Game_StageInit.fldw
-					 + Mathf.Min(Mathf.Max(0, Mathf.FloorToInt((tempx2 - 3.5f) / 16.0f)), 240)],
+					[Mathf.Min(Mathf.Max(0, Mathf.FloorToInt(tempy / 8.0f)), 34) * Game_StageInit.fldw
+					 + Mathf.Min(Mathf.Max(0, Mathf.FloorToInt((tempx2 - 3.5f) / 16.0f)), 14)],
 				Game_StageInit.fld
-					[Mathf.Min(Mathf.Max(0, Mathf.FloorToInt((tempy - 3.5f) / 8.0f)), 280) * Game_StageInit.fldw
-					 + Mathf.Min(Mathf.Max(0, Mathf.FloorToInt((tempx2 - 3.5f) / 16.0f)), 240)],
+					[Mathf.Min(Mathf.Max(0, Mathf.FloorToInt((tempy - 3.5f) / 8.0f)), 34) * Game_StageInit.fldw
+					 + Mathf.Min(Mathf.Max(0, Mathf.FloorToInt((tempx2 - 3.5f) / 16.0f)), 14)],
 				Game_StageInit.fld
-					[Mathf.Min(Mathf.Max(0, Mathf.FloorToInt((tempy + 3.5f) / 8.0f)), 280) * Game_StageInit.fldw
-					 + Mathf.Min(Mathf.Max(0, Mathf.FloorToInt((tempx2 - 3.5f) / 16.0f)), 240)],
+					[Mathf.Min(Mathf.Max(0, Mathf.FloorToInt((tempy + 3.5f) / 8.0f)), 34) * Game_StageInit.fldw
+					 + Mathf.Min(Mathf.Max(0, Mathf.FloorToInt((tempx2 - 3.5f) / 16.0f)), 14)],
 				Game_StageInit.fld
-					[Mathf.Min(Mathf.Max(0, Mathf.FloorToInt(tempy / 8.0f)), 280) * Game_StageInit.fldw
-					 + Mathf.Min(Mathf.Max(0, Mathf.FloorToInt((tempx2 + 3.5f) / 16.0f)), 240)],
+					[Mathf.Min(Mathf.Max(0, Mathf.FloorToInt(tempy / 8.0f)), 34) * Game_StageInit.fldw
+					 + Mathf.Min(Mathf.Max(0, Mathf.FloorToInt((tempx2 + 3.5f) / 16.0f)), 14)],
 				Game_StageInit.fld
-					[Mathf.Min(Mathf.Max(0, Mathf.FloorToInt((tempy - 3.5f) / 8.0f)), 280) * Game_StageInit.fldw
-					 + Mathf.Min(Mathf.Max(0, Mathf.FloorToInt((tempx2 + 3.5f) / 16.0f)), 240)],
+					[Mathf.Min(Mathf.Max(0, Mathf.FloorToInt((tempy - 3.5f) / 8.0f)), 34) * Game_StageInit.fldw
+					 + Mathf.Min(Mathf.Max(0, Mathf.FloorToInt((tempx2 + 3.5f) / 16.0f)), 14)],
 				Game_StageInit.fld
-					[Mathf.Min(Mathf.Max(0, Mathf.FloorToInt((tempy + 3.5f) / 8.0f)), 280) * Game_StageInit.fldw
-					 + Mathf.Min(Mathf.Max(0, Mathf.FloorToInt((tempx2 + 3.5f) / 16.0f)), 240)]
+					[Mathf.Min(Mathf.Max(0, Mathf.FloorToInt((tempy + 3.5f) / 8.0f)), 34) * Game_StageInit.fldw
+					 + Mathf.Min(Mathf.Max(0, Mathf.FloorToInt((tempx2 + 3.5f) / 16.0f)), 14)]
 			};
 
 			// tb chooses which fa entry drives each direction: 0 below, 1 above, 2 left, 3 right.

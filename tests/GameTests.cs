@@ -317,10 +317,11 @@ public class GameTests {
 		Assert.Null(GameObject.Find("Effect_CS"));
 	}
 
-	// 1 passes through blocks below 53, 2 is the large ball, 3 falls, 4 wobbles, 5 sweeps the column.
+	// 1 passes through blocks below 53, 2 is the large ball (also at the right wall beside a block row), 3 falls, 4 wobbles, 5 sweeps the column.
 	[Theory]
 	[InlineData(1, 8, 20, 90, 3, 8, 26, 0)]
 	[InlineData(2, 235, 150, 0, 1, 234.5, 150, 1)]
+	[InlineData(2, 239, 20, 180, 1, 238.5, 20, 1)]
 	[InlineData(3, 120, 150, 0, 1, 122, 149.96875, 1)]
 	[InlineData(4, 120, 150, 0, 1, 121.98904, 149.79094, 1)]
 	[InlineData(5, 8, -20, -90, 1, 6.71443, 21.96791, 0)]
