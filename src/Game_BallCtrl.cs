@@ -662,7 +662,7 @@ public class Game_BallCtrl : MonoBehaviour {
 							ez = Random.Range(-90.0f + 15.0f, 90.0f - 15.0f);
 							break;
 						}
-						if (0.0f + 1.0f <= ex && ex < (240.0f + -1.0f) && 0.0f + 1.0f <= ey && ey < (280.0f + -1.0f) && Game_StageInit.fld[Mathf.FloorToInt(ey / 8.0f) * Game_StageInit.fldw + Mathf.FloorToInt(ex / 16.0f)] < 53) {
+						if (0.0f + 1.0f <= ex && ex < 240.0f - 1.0f && 0.0f + 1.0f <= ey && ey < 280.0f - 1.0f && Game_StageInit.fld[Mathf.FloorToInt(ey / 8.0f) * Game_StageInit.fldw + Mathf.FloorToInt(ex / 16.0f)] < 53) {
 							break;
 						}
 					}
