@@ -577,7 +577,7 @@ public class Game_BallCtrl : MonoBehaviour {
 			}
 
 			// ブロックの色によって処理
-			switch(Mathf.FloorToInt((ef - 49) / 2)) {
+			switch((ef - 49) / 2) {
 			case 0:
 				// 効果音（残機ブロック）再生
 				soundM.sePlay(7, 0.75f);
@@ -680,7 +680,7 @@ public class Game_BallCtrl : MonoBehaviour {
 				soundM.sePlay(10, 0.75f);
 
 				// ボール変更
-				ChangeBall(Mathf.FloorToInt((ef - 49) / 2) - 2);
+				ChangeBall((ef - 49) / 2 - 2);
 				break;
 			case 8:
 				// 効果音（ボール変更ブロック）再生
